@@ -48,7 +48,7 @@ public static class Scene {
 	public static string run(string line) {
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		string mouse = words.FirstOrDefault(w => w.StartsWith("mouse="));
-		HashSet<KeyCode> keys = new HashSet<KeyCode>(words.Skip(1).Where(w => w != mouse).Select(Enum.Parse<KeyCode>));
+		HashSet<KeyCode> keys = new HashSet<KeyCode>(words.Skip(1).Where(w => w != mouse).Select(w => Enum.Parse<KeyCode>(w, true)));
 		for (int i = int.Parse(words[0]); i > 0; i--) Engine.frame(keys, mouse == null ? 0f : float.Parse(mouse.Substring(6)));
 		return state();
 	}

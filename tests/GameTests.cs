@@ -171,6 +171,18 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void aShotIntoAWallHurtsNobody() {
+		start();
+		TestAI mob = spawn(34, 30, MobBase.TYPE_ZOMBIE);
+		player.transform.position = new Vector3(34f, 0.9f, 62f);
+		mob.transform.position = new Vector3(34f, 1f, 69f);
+		Scene.run("1 Mouse0");
+		Scene.run("20");
+		Assert.Equal(10, mob.health);
+		Assert.Equal(0, count<Bullet>());
+	}
+
+	[Fact]
 	public void gunfireSendsAZombieToScratchThePlayer() {
 		start();
 		spawn(34, 29, MobBase.TYPE_ZOMBIE);
@@ -218,6 +230,9 @@ public class GameTests {
 		Assert.Equal("12/36HEALTH 100SCORE 0", hudText());
 		Scene.run("1 F1");
 		Assert.EndsWith("FPS 50", hudText());
+		Scene.run("1");
+		Scene.run("1 F1");
+		Assert.DoesNotContain("FPS", hudText());
 		player.pickup(4);
 		Scene.run("1");
 		Assert.True(GameObject.Find("GuiCamera").GetComponent<MeshFilter>().sharedMesh.colors[0].r > 0f);
@@ -260,15 +275,18 @@ public class GameTests {
 	[Fact]
 	public void goreAndCasingsFallAndRestOnTheFloor() {
 		start();
+		player.pickup(2);
+		Scene.run("30");
 		TestAI mob = spawn(34, 28, MobBase.TYPE_SOLDIER);
 		mob.health = 1;
 		Color skin = mob.GetComponent<MobBillboardSprite>().skinColor;
 		Scene.run("1 Mouse0");
+		Scene.run("1 R");
 		Scene.run("100");
 		Gore[] gore = Object.FindObjectsOfType(typeof(Gore)).Cast<Gore>().ToArray();
 		Assert.Equal(28, gore.Length);
 		Assert.Equal(8, gore.Count(g => g.GetComponent<BillboardSprite>().mesh.colors[0].Equals(skin)));
 		Assert.All(gore, g => Assert.Equal(0.15f, g.transform.position.y, 2));
-		Assert.Equal(1, count<Brass>());
+		Assert.Equal(2, count<Brass>());
 	}
 }
