@@ -89,6 +89,6 @@ namespace UnityEngine {
 		private static System.Random random = new System.Random();
 
 		public static int Range(int min, int max) { return random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + random.Next(0x1000001) / (float)0x1000000 * (max - min); }
 	}
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public abstract class GuiMesh : MonoBehaviour {
 	
 	public Mesh mesh = new Mesh();
-	protected float atlasSize = 1024f;
+	public float atlasSize = 1024f;
 	
 	private List<Vector3> vertices = new List<Vector3>();
 	private List<Vector2> uvs = new List<Vector2>();
@@ -30,7 +30,7 @@ public abstract class GuiMesh : MonoBehaviour {
 		}
 	}
 	
-	protected void build() {
+	public void build() {
 		mesh.vertices = vertices.ToArray();
 		mesh.uv = uvs.ToArray();
 		mesh.triangles = triangles.ToArray();

@@ -3,11 +3,11 @@ using UnityEngine;
 public class Pistol : Weapon {
 	private static Level level = null;
 
-	protected string sound = "sound/pistol";
-	protected bool automatic = false;
-	protected int fireDuration = 10;
-	protected float accuracy = 0.03f;
-	protected int atlasV = 0;
+	public string sound = "sound/pistol";
+	public bool automatic = false;
+	public int fireDuration = 10;
+	public float accuracy = 0.03f;
+	public int atlasV = 0;
 
 	public Pistol() {
 		this.clip = this.maxClip = 12;
