@@ -204,10 +204,16 @@ public class GameTests {
 		Assert.Equal(MobBase.TYPE_ZOMBIE, civilian.type);
 		zombie.hurtBy(scratch);
 		Assert.Equal(10, zombie.health);
-		TestAI soldier = spawn(44, 20, MobBase.TYPE_SOLDIER);
-		Assert.Equal(20, soldier.health);
-		level.maybeAlertSoldiers(player, 1f);
-		Assert.Equal(player, soldier.target);
+	}
+
+	[Fact]
+	public void aSoldierShotAtShootsBack() {
+		start();
+		TestAI soldier = spawn(34, 28, MobBase.TYPE_SOLDIER);
+		Scene.run("1 Mouse0");
+		Scene.run("400");
+		Assert.Equal(15, soldier.health);
+		Assert.True(player.health < 100);
 	}
 
 	[Fact]
@@ -277,7 +283,7 @@ public class GameTests {
 		start();
 		player.pickup(2);
 		Scene.run("30");
-		TestAI mob = spawn(34, 28, MobBase.TYPE_SOLDIER);
+		TestAI mob = spawn(34, 27, MobBase.TYPE_SOLDIER);
 		mob.health = 1;
 		Color skin = mob.GetComponent<MobBillboardSprite>().skinColor;
 		Scene.run("1 Mouse0");
