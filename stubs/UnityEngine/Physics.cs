@@ -114,9 +114,10 @@ namespace UnityEngine {
 					}
 					contacts.Add(contact);
 				}
+				if (contacts.Count == 0) continue;
 				Collision collision = new Collision();
 				collision.contacts = contacts.ToArray();
-				if (contacts.Count > 0) c.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.send("OnCollisionStay", collision));
+				c.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.send("OnCollisionStay", collision));
 			}
 		}
 	}
