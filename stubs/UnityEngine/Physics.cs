@@ -1,5 +1,5 @@
 // A plain stand-in for the Unity engine's physics: colliders as upright boxes and capsules, gravity on
-// each Rigidbody, push-out from the BoxColliders that have no Rigidbody, and rays.
+// each Rigidbody, push-out from the BoxColliders that have no Rigidbody and between capsules, and rays.
 using System.Collections.Generic;
 using System.Linq;
 
