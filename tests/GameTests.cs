@@ -204,6 +204,13 @@ public class GameTests {
 		Assert.Equal(MobBase.TYPE_ZOMBIE, civilian.type);
 		zombie.hurtBy(scratch);
 		Assert.Equal(10, zombie.health);
+		TestAI soldier = spawn(38, 32, MobBase.TYPE_SOLDIER);
+		soldier.target = zombie;
+		Bullet friendly = Bullet.create();
+		friendly.init(spawn(40, 32, MobBase.TYPE_SOLDIER), 0, 1f, 0f, 0f, 5);
+		soldier.hurtBy(friendly);
+		Assert.Equal(MobBase.TYPE_SOLDIER, soldier.type);
+		Assert.Equal(0, count<Pickup>());
 	}
 
 	[Fact]

@@ -19,6 +19,7 @@ public class GameGui : GuiMesh {
 		}
 		build();
 		
+		// The tint colours the four corners of the view's quad that ViewportScaler builds on this object.
 		Color tint = new Color(player.tint_r, player.tint_g, player.tint_b);
 		GetComponent<MeshFilter>().sharedMesh.colors = new Color[] {tint, tint, tint, tint};
 	}
