@@ -251,7 +251,7 @@ public class TestAI : MobBase {
 			target = bullet.owner;
 		}
 		
-		if(type != TYPE_ZOMBIE && bullet.owner is TestAI && ((TestAI)bullet.owner).type == TYPE_ZOMBIE) {
+		if(type != TYPE_ZOMBIE && bullet.owner.type == TYPE_ZOMBIE) {
 			if(type == TYPE_SOLDIER) {
 				Pickup.create().init(this, Random.Range(1, 4));
 			}
