@@ -56,8 +56,7 @@ public class ViewportScaler : MonoBehaviour {
 		int width = Screen.width;
 		int height = Screen.height;
 		
-		Camera cam = GetComponent<Camera>();
-		float ratio = (float)width/(float)height;
+		float ratio = (float)width/height;
 		
 		float fixedRatio = 4f/3f;
 		

@@ -33,7 +33,7 @@ public abstract class Weapon : ScriptableObject {
 		}
 
 		if (animationDuration > 0) {
-			at = (float) animationTime / (float) animationDuration;
+			at = (float) animationTime / animationDuration;
 		} else {
 			at = 0;
 		}
