@@ -96,7 +96,7 @@ public class TestAI : MobBase {
 		}
 		
 		if(type == TYPE_ZOMBIE && target != null) {
-			if(target is TestAI && ((TestAI)target).type == TYPE_ZOMBIE) {
+			if(target is TestAI && target.type == TYPE_ZOMBIE) {
 				target = null;
 			} else if(shootTime == 0) {
 				Vector3 d = transform.localPosition - target.transform.position;
