@@ -342,15 +342,12 @@ public class Player : MobBase {
 			return;
 		}
 		if(Screen.lockCursor) {
-			while(true) {
-				float mouseVelocity = 2f;
-				xRot += Input.GetAxis("Mouse X")*mouseVelocity;
-				if(xRot < -180f) xRot += 360f;
-				if(xRot >= 180f) xRot -= 360f;
-				
-				cameraHolder.transform.localRotation = Quaternion.Euler(new Vector3(0f, xRot, 0f));
-				break;
-			}
+			float mouseVelocity = 2f;
+			xRot += Input.GetAxis("Mouse X")*mouseVelocity;
+			if(xRot < -180f) xRot += 360f;
+			if(xRot >= 180f) xRot -= 360f;
+			
+			cameraHolder.transform.localRotation = Quaternion.Euler(new Vector3(0f, xRot, 0f));
 		}
 		
 		X_ROTATION = xRot;
